@@ -1,0 +1,116 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace QuickAccess
+{
+    #region RadioButton class
+
+    /// <summary>
+    /// Interaction logic for RadioButton.xaml
+    /// </summary>
+    public partial class RadioButton : UserControl
+    {
+        #region Internal variables
+
+        double tmpSliderValue;
+        bool flag = false;
+
+        #endregion
+
+        #region External property
+
+        public static readonly DependencyProperty IsCheckedProperty = 
+            DependencyProperty.Register("IsChecked", typeof(bool), typeof(RadioButton), new PropertyMetadata(false));
+        #endregion
+
+        #region External event handler
+
+        public event RoutedEventHandler RadioChanged;
+
+        #endregion
+
+        #region Constructors
+
+        public RadioButton()
+        {
+            InitializeComponent();
+        }
+        #endregion
+
+        #region Private methods
+
+        private void slider_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            if (!flag)
+                return;
+            flag = false;
+
+            Slider slider = sender as Slider;
+
+            if (slider.Value == tmpSliderValue)
+                slider.Value = (slider.Value == 0) ? 1 : 0;
+            else if (Math.Abs(slider.Value - tmpSliderValue)>0.5)
+                slider.Value = (slider.Value > 0.5) ? 1 : 0;
+            else
+            {
+                slider.Value = (slider.Value > 0.5) ? 1 : 0;
+                return;
+            }
+            
+            if (this.RadioChanged != null)
+            {
+                IsChecked = (slider.Value == 1) ? true : false;
+                this.RadioChanged(this,e);
+            }
+        }
+
+        /// <summary>
+        /// Function of slider mousedown event 
+        /// </summary>
+        private void slider_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            flag = true;
+            tmpSliderValue = (sender as Slider).Value;
+        }
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// Get and set function
+        /// </summary>
+        public bool IsChecked
+        {
+            get
+            {
+                double slider = this.RadioSlider.Value;
+                return (bool)GetValue(IsCheckedProperty);
+            }
+
+            set
+            {
+                if(value)
+                    this.RadioSlider.Value = 1;
+                else
+                    this.RadioSlider.Value = 0;
+
+                this.SetValue(IsCheckedProperty, value);
+            }
+        }
+        #endregion
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            RadioSlider.IsEnabled = IsEnabled;
+        }
+
+        private void UserControl_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            RadioSlider.IsEnabled = (bool)e.NewValue;
+        }
+
+    }
+    #endregion
+}
