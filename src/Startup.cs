@@ -3,7 +3,7 @@
 namespace QuickAccess {
     public class Startup {
         private const int ANYSIZE_ARRAY = 100;
-        private const string QUICKACCESS_REG_PATH = "SOFTWARE\\OEM\\Quick Access";
+        internal const string QUICKACCESS_REG_PATH = "SOFTWARE\\OEM\\Quick Access";
         private static System.Threading.Mutex s_Mutex;
         [System.Runtime.InteropServices.DllImportAttribute("advapi32.dll", EntryPoint="ConvertSidToStringSid", SetLastError=true)]
         private static extern bool externConvertSidToStringSid(System.IntPtr lpSid, ref System.IntPtr lpStringSid);
