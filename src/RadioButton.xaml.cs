@@ -59,9 +59,9 @@ namespace QuickAccess
                 return;
             }
             
+            IsChecked = (slider.Value == 1) ? true : false;
             if (this.RadioChanged != null)
             {
-                IsChecked = (slider.Value == 1) ? true : false;
                 this.RadioChanged(this,e);
             }
         }

@@ -72,6 +72,7 @@ namespace QuickAccess {
                     uint TokenInfLength = 0;
                     GetTokenInformation(currentIdentity.Token, QuickAccess.Startup.TOKEN_INFORMATION_CLASS.TokenGroups, System.IntPtr.Zero, TokenInfLength, out TokenInfLength);
                     System.IntPtr TokenInformation = System.Runtime.InteropServices.Marshal.AllocHGlobal(((int)(TokenInfLength)));
+                    try {
                     if(GetTokenInformation(currentIdentity.Token, QuickAccess.Startup.TOKEN_INFORMATION_CLASS.TokenGroups, TokenInformation, TokenInfLength, out TokenInfLength)) {
                         uint groups_count = ((uint)(System.Runtime.InteropServices.Marshal.ReadInt32(TokenInformation)));
                         System.IntPtr sidAndAttrs = ((System.IntPtr)(((long)(TokenInformation)) + System.Runtime.InteropServices.Marshal.OffsetOf(typeof(QuickAccess.Startup.TOKEN_GROUPS), "Groups").ToInt64()));
@@ -82,6 +83,10 @@ namespace QuickAccess {
                                 return true;
                             sidAndAttrs = ((System.IntPtr)((((System.IntPtr)(sidAndAttrs)).ToInt64() + System.Runtime.InteropServices.Marshal.SizeOf(typeof(QuickAccess.Startup.SID_AND_ATTRIBUTES)))));
                         }
+                    }
+                    }
+                    finally {
+                        System.Runtime.InteropServices.Marshal.FreeHGlobal(TokenInformation);
                     }
                 }
                 return false;

@@ -79,9 +79,9 @@ namespace QuickAccess
 
         private void toggleButton_Click(object sender, RoutedEventArgs e)
         {
+            IsChecked = toggleButton.IsChecked.Value;
             if (this.ToggleSwitchButtonChange != null)
             {
-                IsChecked = toggleButton.IsChecked.Value;
                 this.ToggleSwitchButtonChange(this,e);
             }
         }
