@@ -16,7 +16,7 @@ namespace QuickAccess {
         [System.STAThreadAttribute()]
         public static void Main(string[] args) {
             System.Windows.ResourceDictionary ui_mui = null;
-            bool tcreatenew = false;
+            bool createdNew = false;
             if(TsDotNetLib.Registry.ValueExistsLM(QUICKACCESS_REG_PATH, "lang")) {
                 string langStringLocaleXaml = string.Format("/QuickAccess;component/Lang/{0}.xaml", TsDotNetLib.Registry.GetStringLM(QUICKACCESS_REG_PATH, "lang"));
                 try {
@@ -35,23 +35,23 @@ namespace QuickAccess {
                 }
             }
             if(IsGuest() || IsDomainGuest) {
-                string msgFullPath = string.Format("Alririo Quick Access");
+                string productName = "Alririo Quick Access";
                 try {
                     Microsoft.Win32.RegistryKey rootkey_r = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(QUICKACCESS_REG_PATH, false);
                     if(rootkey_r != null) {
                         object tmpValue = rootkey_r.GetValue("Product_Name");
                         if(tmpValue != null)
-                            msgFullPath = tmpValue.ToString();
+                            productName = tmpValue.ToString();
                         rootkey_r.Close();
                     }
                 }
                 catch {
                 }
-                System.Windows.MessageBox.Show(ui_mui["MUI_MSG_Guest"].ToString().Replace("%ProductName%", msgFullPath), msgFullPath, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
+                System.Windows.MessageBox.Show(ui_mui["MUI_MSG_Guest"].ToString().Replace("%ProductName%", productName), productName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
                 return;
             }
             string mutexId = ((System.Runtime.InteropServices.GuidAttribute)(System.Linq.Enumerable.First(((System.Collections.Generic.IEnumerable<object>)(System.Reflection.Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(System.Runtime.InteropServices.GuidAttribute), false)))))).Value;
-            s_Mutex = new System.Threading.Mutex(true, mutexId, out tcreatenew);
+            s_Mutex = new System.Threading.Mutex(true, mutexId, out createdNew);
             if(!s_Mutex.WaitOne(0, false)) {
                 TsDotNetLib.IPCMethods.SendCommandByWindowMessage(null, "Quick Access ", 32769, 0, 0);
                 ShowWindow(FindWindow(null, "Quick Access "), 5);
