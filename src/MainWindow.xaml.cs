@@ -21,7 +21,7 @@ namespace QuickAccess
         /// <summary>
         /// The message that a second start of the program sends to bring this window forward.
         /// </summary>
-        private const int WM_SHOW_QUICKACCESS = 32769;
+        internal const int WM_SHOW_QUICKACCESS = 32769;
 
         #endregion
 

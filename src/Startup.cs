@@ -50,10 +50,10 @@ namespace QuickAccess {
                 System.Windows.MessageBox.Show(ui_mui["MUI_MSG_Guest"].ToString().Replace("%ProductName%", productName), productName, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Asterisk);
                 return;
             }
-            string mutexId = ((System.Runtime.InteropServices.GuidAttribute)(System.Linq.Enumerable.First(((System.Collections.Generic.IEnumerable<object>)(System.Reflection.Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(System.Runtime.InteropServices.GuidAttribute), false)))))).Value;
+            string mutexId = ((System.Runtime.InteropServices.GuidAttribute)System.Linq.Enumerable.First(System.Reflection.Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(System.Runtime.InteropServices.GuidAttribute), false))).Value;
             s_Mutex = new System.Threading.Mutex(true, mutexId, out createdNew);
             if(!s_Mutex.WaitOne(0, false)) {
-                TsDotNetLib.IPCMethods.SendCommandByWindowMessage(null, "Quick Access ", 32769, 0, 0);
+                TsDotNetLib.IPCMethods.SendCommandByWindowMessage(null, "Quick Access ", MainWindow.WM_SHOW_QUICKACCESS, 0, 0);
                 ShowWindow(FindWindow(null, "Quick Access "), 5);
                 TsDotNetLib.IPCMethods.SendCommandByWindowMessage(null, "Quick Access ", 24, 0, 3);
             }
@@ -81,7 +81,7 @@ namespace QuickAccess {
                             string sidstr = ConvertSidToStringSid(ref sidAndAttr.Sid);
                             if(sidstr.EndsWith("-514") && sidstr.StartsWith("S-1-5-21"))
                                 return true;
-                            sidAndAttrs = ((System.IntPtr)((((System.IntPtr)(sidAndAttrs)).ToInt64() + System.Runtime.InteropServices.Marshal.SizeOf(typeof(QuickAccess.Startup.SID_AND_ATTRIBUTES)))));
+                            sidAndAttrs = ((System.IntPtr)(sidAndAttrs.ToInt64() + System.Runtime.InteropServices.Marshal.SizeOf(typeof(QuickAccess.Startup.SID_AND_ATTRIBUTES))));
                         }
                     }
                     }
@@ -119,7 +119,7 @@ namespace QuickAccess {
         private struct TOKEN_GROUPS {
             [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U4)]
             public uint GroupCount;
-            [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst=100)]
+            [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst=ANYSIZE_ARRAY)]
             public QuickAccess.Startup.SID_AND_ATTRIBUTES[] Groups;
         }
         
