@@ -14,8 +14,8 @@ namespace QuickAccess
     {
         #region Internal variables
 
-        double tmpSliderValue;
-        bool flag = false;
+        double mouseDownSliderValue;
+        bool isMouseDown = false;
 
         #endregion
 
@@ -43,15 +43,15 @@ namespace QuickAccess
 
         private void slider_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (!flag)
+            if (!isMouseDown)
                 return;
-            flag = false;
+            isMouseDown = false;
 
             Slider slider = sender as Slider;
 
-            if (slider.Value == tmpSliderValue)
+            if (slider.Value == mouseDownSliderValue)
                 slider.Value = (slider.Value == 0) ? 1 : 0;
-            else if (Math.Abs(slider.Value - tmpSliderValue)>0.5)
+            else if (Math.Abs(slider.Value - mouseDownSliderValue)>0.5)
                 slider.Value = (slider.Value > 0.5) ? 1 : 0;
             else
             {
@@ -59,7 +59,7 @@ namespace QuickAccess
                 return;
             }
             
-            IsChecked = (slider.Value == 1) ? true : false;
+            IsChecked = slider.Value == 1;
             if (this.RadioChanged != null)
             {
                 this.RadioChanged(this,e);
@@ -71,8 +71,8 @@ namespace QuickAccess
         /// </summary>
         private void slider_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            flag = true;
-            tmpSliderValue = (sender as Slider).Value;
+            isMouseDown = true;
+            mouseDownSliderValue = (sender as Slider).Value;
         }
         #endregion
 
@@ -85,7 +85,6 @@ namespace QuickAccess
         {
             get
             {
-                double slider = this.RadioSlider.Value;
                 return (bool)GetValue(IsCheckedProperty);
             }
 
