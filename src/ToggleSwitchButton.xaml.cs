@@ -10,12 +10,6 @@ namespace QuickAccess
     /// </summary>
     public partial class ToggleSwitchButton : UserControl
     {
-        #region Internal variables
-
-        bool bResult;
-
-        #endregion
-
         #region External property
 
         public static readonly DependencyProperty IsCheckedProperty = 
@@ -57,8 +51,7 @@ namespace QuickAccess
         {
             get
             {
-                bResult = (bool)this.GetValue(IsCheckedProperty);
-                return bResult;
+                return (bool)this.GetValue(IsCheckedProperty);
             }
 
             set
